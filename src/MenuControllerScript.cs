@@ -16,6 +16,7 @@ public class MenuControllerScript : MonoBehaviour
 		googlePlay = GameObject.FindGameObjectWithTag("GooglePlay");
 		admob.SendMessage("ShowBanner");
 		admob.SendMessage("LoadInterstitial");
+		StartCoroutine("PositionBottomItems");
 		
 		// Kept through the scene load so StartGame can play its click and wait before destroying
 		// itself.

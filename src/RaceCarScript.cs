@@ -45,6 +45,7 @@ public class RaceCarScript : MonoBehaviour
        // A switch started during another one runs at the same time, and both set the position
        // every frame.
        StartCoroutine(SmoothLerp(transform.position, endspot, switchTime));
+	   soundController.SwitchLaneSound();
 	   isRight = false;
 		
 	}
@@ -54,6 +55,7 @@ public class RaceCarScript : MonoBehaviour
 		endspot = transform.position;
        endspot.x = 33f;
        StartCoroutine(SmoothLerp(transform.position, endspot, switchTime));
+	   soundController.SwitchLaneSound();
 	   isRight=true;
 		
 	}
