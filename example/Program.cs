@@ -39,7 +39,7 @@ public static class Program
 		}
 	}
 
-	// A fresh engine, the services kept across loads, then menuScene.
+	// A fresh engine, the services kept across loads, then menuScene and its first frame.
 	public static void Boot ()
 	{
 		Engine.Reset();
@@ -47,6 +47,7 @@ public static class Program
 		UnityEngine.Object.DontDestroyOnLoad(Make("Admob", 0, 0, "Admob").AddComponent<AdmobScript>().gameObject);
 		UnityEngine.Object.DontDestroyOnLoad(Make("GooglePlay", 0, 0, "GooglePlay").AddComponent<GooglePlayScript>().gameObject);
 		Build("menuScene");
+		Engine.Frame();
 	}
 
 	// A button press: the message goes to the active object of that name, then a frame runs.
