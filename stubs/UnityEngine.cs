@@ -97,7 +97,12 @@ namespace UnityEngine
 
 		static MonoBehaviour[] Behaviours ()
 		{
-			return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToArray();
+			return Active<MonoBehaviour>();
+		}
+
+		static T[] Active<T> ()
+		{
+			return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToArray();
 		}
 
 		static void Remove (Func<GameObject, bool> gone)
@@ -113,7 +118,7 @@ namespace UnityEngine
 		// Two active colliders that start to overlap each send OnTriggerEnter to the other's scripts.
 		static void Triggers ()
 		{
-			Collider[] all = objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Collider>()).ToArray();
+			Collider[] all = Active<Collider>();
 			for (int i = 0; i < all.Length; i++)
 			{
 				for (int j = i + 1; j < all.Length; j++)
@@ -191,8 +196,11 @@ namespace UnityEngine
 		{
 			active = value;
 			if (!value)
+			{
 				Engine.coroutines.RemoveAll(c => !c.owner.gameObject.activeInHierarchy);
-			foreach (GameObject o in Engine.objects.Where(o => value && o.Under(this) && o.activeInHierarchy).ToArray())
+				return;
+			}
+			foreach (GameObject o in Engine.objects.Where(o => o.Under(this) && o.activeInHierarchy).ToArray())
 			{
 				foreach (MonoBehaviour b in o.components.OfType<MonoBehaviour>())
 				{
