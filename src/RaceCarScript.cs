@@ -13,6 +13,7 @@ public class RaceCarScript : MonoBehaviour
 	public GameControllerScript gameController;
 	private bool rightTutShowing = true;
 	private bool leftTutShowing = true;
+	private bool crashed;
 	
 	public GameObject explosion;
 	public GameObject leftTut;
@@ -20,9 +21,10 @@ public class RaceCarScript : MonoBehaviour
 	
 	public void OnTriggerEnter (Collider collider)
 	{
-		if(collider.transform.tag=="EnemyCar")
+		// Destroy waits for the end of the frame, so a second car hit in the same step is ignored.
+		if(collider.transform.tag=="EnemyCar" && !crashed)
 		{
-			
+			crashed = true;
 			// Despawns the enemy and spawns two explosions 5 units nearer the camera in z before
 			// this car is destroyed.
 			PathologicalGames.PoolManager.Pools["MainPool"].Despawn(collider.transform);
