@@ -127,10 +127,9 @@ public class GameControllerScript : MonoBehaviour
 				speedBarLength = 27;
 				LevelUp();
 			}
-	       float x = speedBarLength;
-			Vector3 y = speedBar.transform.localScale;
-			y.x = x;
-			speedBar.transform.localScale = y;
+			Vector3 scale = speedBar.transform.localScale;
+			scale.x = speedBarLength;
+			speedBar.transform.localScale = scale;
 	       yield return new WaitForSeconds(0.1f);
 		}
 		
