@@ -147,9 +147,9 @@ public class GameControllerScript : MonoBehaviour
 		enemySpeed += 16;
 		
 		// Cars already on screen also get the new speed, not only the ones spawned later.
-		foreach(GameObject x in GameObject.FindGameObjectsWithTag("EnemyCar"))
+		foreach(GameObject enemyCar in GameObject.FindGameObjectsWithTag("EnemyCar"))
 		{
-			((EnemyCarScript)x.GetComponent(typeof(EnemyCarScript))).speed = enemySpeed;
+			((EnemyCarScript)enemyCar.GetComponent(typeof(EnemyCarScript))).speed = enemySpeed;
 		}
 		
 		
